@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class changeButton : MonoBehaviour
+{
+    public GameObject Go;
+    private void Update()
+    {
+        if(Ad_Manager.ad_After > 0)
+        {
+            Go.SetActive(true);
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class item
+{
+    public int price;
+    public bool unlocked;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class setVersion : MonoBehaviour {
+
+    void Start () {
+        GetComponent<Text>().text = "v" + Application.version;
+	}
+}

@@ -1,0 +1,1 @@
+public enum colors { purple, foshe, sea, yellow, lemon, cyan, red }

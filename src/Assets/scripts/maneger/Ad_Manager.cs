@@ -36,7 +36,7 @@ public class Ad_Manager : MonoBehaviour
                 break;
             case ShowResult.Finished:
                 GameManager.Stars += 30;
-                PlayerPrefs.SetInt("Stars", GameManager.Stars);
+                PlayerPrefs.SetInt("stars", GameManager.Stars);
                 break;
         }
     }

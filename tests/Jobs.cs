@@ -310,6 +310,7 @@ public class Jobs
         Ad_Manager.ad_After = 0;
         Roll(0, 1, 1.5f);
         Assert.Equal(0, Ad_Manager.ad_After);
+        Assert.False(Active("Canvas/End/Retry"));
         Assert.Equal("0", Text("Canvas/End/OutOfLives/Lives"));
         Assert.InRange(GameManager.countDown, 55, 60);
         Assert.Equal(GameManager.countDown + "", Text("Canvas/End/OutOfLives/Countdown"));

@@ -71,7 +71,7 @@ public class LevelManager : MonoBehaviour
         EndUI.transform.GetChild(1).GetComponent<Text>().text = GameManager.Stars + "";
         if (b)
             EndUI.transform.GetChild(3).gameObject.SetActive(true);
-        else
+        else if (Ad_Manager.ad_After > 0)
             EndUI.transform.GetChild(2).gameObject.SetActive(true);
 
         if(SceneManager.GetActiveScene().buildIndex == 51 && b)

@@ -78,7 +78,7 @@ public class Jobs
         Play(2);
         for (int d = 0; d < 3; d++)
             Assert.Equal(new[] { LvlButton.LockState.open, LvlButton.LockState.ad_open, LvlButton.LockState.locked }, GameManager.GM.modes[0].levels[d].Take(3).Select(l => l.locks));
-        Assert.Equal(12, Ad_Manager.ad_After);
+        Assert.Equal(12, Ad_Manager.Lives);
         Roll(1, 0, 2);
         Game.Tap("Canvas", "Back_to_MainMenu");
         Engine.Run(1);
@@ -148,11 +148,11 @@ public class Jobs
     public void Job05_PlayLoadsTheCurrentLevelOrOffersTheLifeVideo()
     {
         Engine.Run(3);
-        Ad_Manager.ad_After = 0;
+        Ad_Manager.Lives = 0;
         Game.Tap("Menu", "play");
         Engine.Frame();
         Assert.Equal(1, Scene);
-        Assert.Equal(12, Ad_Manager.ad_After);
+        Assert.Equal(12, Ad_Manager.Lives);
         Game.Tap("Menu", "play");
         Engine.Frame();
         Assert.Equal(2, Scene);
@@ -201,11 +201,11 @@ public class Jobs
         Assert.Equal("2", Text(easy + "1/Number"));
         Assert.Equal("ad lock", Get<Image>(easy + "2/Lock").sprite.name);
 
-        Ad_Manager.ad_After = 0;
+        Ad_Manager.Lives = 0;
         Game.Tap(easy + "1", "play");
         Engine.Frame();
         Assert.Equal(1, Scene);
-        Assert.Equal(12, Ad_Manager.ad_After);
+        Assert.Equal(12, Ad_Manager.Lives);
         Game.Tap(easy + "1", "play");
         Engine.Frame();
         Assert.Equal(3, Scene);
@@ -307,9 +307,9 @@ public class Jobs
     public void Job12_OutOfLivesCountsDownToTwelve()
     {
         Play(2);
-        Ad_Manager.ad_After = 0;
+        Ad_Manager.Lives = 0;
         Roll(0, 1, 1.5f);
-        Assert.Equal(0, Ad_Manager.ad_After);
+        Assert.Equal(0, Ad_Manager.Lives);
         Assert.False(Active("Canvas/End/Retry"));
         Assert.Equal("0", Text("Canvas/End/OutOfLives/Lives"));
         Assert.InRange(GameManager.countDown, 55, 60);
@@ -435,7 +435,7 @@ public class Jobs
     public void Job17_LifeVideoSwapsTheButtonOnceLivesAreBack()
     {
         Play(2);
-        Ad_Manager.ad_After = 1;
+        Ad_Manager.Lives = 1;
         Roll(0, 1, 1.5f);
         Game.Tap("Canvas", "GainLifeAd", "Canvas/End/OutOfLives/WatchVideo");
         Engine.Frame();

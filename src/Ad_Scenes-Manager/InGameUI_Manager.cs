@@ -13,7 +13,7 @@ public class InGameUI_Manager : MonoBehaviour
     public void Start()
     {
         score.GetComponent<Image>().color = GameManager.ColorsList[Mathf.FloorToInt(Random.Range(0f, 5.99f))];
-        score.transform.GetChild(0).GetComponent<Text>().text = Ad_Manager.ad_After + "";
+        score.transform.GetChild(0).GetComponent<Text>().text = Ad_Manager.Lives + "";
 
         RealUI.transform.GetChild(0).GetComponent<Text>().text = GameManager.lvlNames[GameManager.id - 2];
 
@@ -68,7 +68,7 @@ public class InGameUI_Manager : MonoBehaviour
     public void GainLifeAd(GameObject go)
     {
         Ad_Manager.Show_LifeGain_ad();
-        if (Ad_Manager.ad_After == 12)
+        if (Ad_Manager.Lives == 12)
         {
             go.transform.parent.GetChild(2).gameObject.SetActive(true);
             go.SetActive(false);

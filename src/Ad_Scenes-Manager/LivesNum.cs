@@ -10,6 +10,6 @@ public class LivesNum : MonoBehaviour
     }
     private void Update()
     {
-        text.text = Ad_Manager.ad_After + "";
+        text.text = Ad_Manager.Lives + "";
     }
 }

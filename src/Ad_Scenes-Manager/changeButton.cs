@@ -5,7 +5,7 @@ public class changeButton : MonoBehaviour
     public GameObject Go;
     private void Update()
     {
-        if(Ad_Manager.ad_After > 0)
+        if(Ad_Manager.Lives > 0)
         {
             Go.SetActive(true);
             gameObject.SetActive(false);

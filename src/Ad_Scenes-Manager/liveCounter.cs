@@ -14,7 +14,7 @@ public class liveCounter : MonoBehaviour
     }
     private void Update()
     {
-        if (Ad_Manager.ad_After > 0) 
+        if (Ad_Manager.Lives > 0) 
         { 
             text.enabled = false;
             if (son)

@@ -52,11 +52,11 @@ public class LevelManager : MonoBehaviour
         }
         else
         {
-            Ad_Manager.ad_After--;
-            PlayerPrefs.SetInt("lives", Ad_Manager.ad_After);
-            if (Ad_Manager.ad_After <= 0)
+            Ad_Manager.Lives--;
+            PlayerPrefs.SetInt("lives", Ad_Manager.Lives);
+            if (Ad_Manager.Lives <= 0)
             {
-                Ad_Manager.ad_After = 0;
+                Ad_Manager.Lives = 0;
                 EndUI.transform.GetChild(4).gameObject.SetActive(true);
                 GameManager.GM.StartCoroutine("GainLifeCountDown");
             }
@@ -71,7 +71,7 @@ public class LevelManager : MonoBehaviour
         EndUI.transform.GetChild(1).GetComponent<Text>().text = GameManager.Stars + "";
         if (b)
             EndUI.transform.GetChild(3).gameObject.SetActive(true);
-        else if (Ad_Manager.ad_After > 0)
+        else if (Ad_Manager.Lives > 0)
             EndUI.transform.GetChild(2).gameObject.SetActive(true);
 
         if(SceneManager.GetActiveScene().buildIndex == 51 && b)

@@ -71,7 +71,7 @@ public class LvlButton : MonoBehaviour
     {
         if (lvl.locks == LockState.Done || lvl.locks == LockState.open)
         {
-            if (Ad_Manager.ad_After <= 0)
+            if (Ad_Manager.Lives <= 0)
             {
                 Ad_Manager.Show_LifeGain_ad();
                 return;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class Ad_Manager : MonoBehaviour
 {
-    public static int ad_After { get; set; }
+    public static int Lives { get; set; }
     public static bool loaded = false;
     public static GameObject Ad_UI = null;
     //only first scene that have this object will store data and can fatch addvirtaiment at any scene
@@ -15,12 +15,12 @@ public class Ad_Manager : MonoBehaviour
         {
             if (PlayerPrefs.HasKey("lives"))
             {
-                ad_After = PlayerPrefs.GetInt("lives");
+                Lives = PlayerPrefs.GetInt("lives");
             }
             else
             {
                 PlayerPrefs.SetInt("lives", 12);
-                ad_After = 12;
+                Lives = 12;
             }
             Ad_UI = Resources.Load<GameObject>("Prefabs/Ad_UI");
             loaded = true;
@@ -60,7 +60,7 @@ public class Ad_Manager : MonoBehaviour
 
         if (result == ShowResult.Finished)
         {
-            ad_After = 12;
+            Lives = 12;
             PlayerPrefs.SetInt("lives", 12);
         }
     }

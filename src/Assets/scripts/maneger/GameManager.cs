@@ -153,6 +153,6 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(1);
             countDown--;
         }
-        Ad_Manager.ad_After = 12;
+        Ad_Manager.Lives = 12;
     }
 }

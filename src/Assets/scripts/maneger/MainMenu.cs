@@ -35,7 +35,7 @@ public class MainMenu : MonoBehaviour
         Update_dancingNum();
         MusicButton.transform.GetChild(0).GetComponent<Scrollbar>().value = Musicb;
         SoundButton.transform.GetChild(0).GetComponent<Scrollbar>().value = Soundb;
-        LivesText.text = Ad_Manager.ad_After.ToString();
+        LivesText.text = Ad_Manager.Lives.ToString();
         GameObject.FindGameObjectWithTag("SoundManager").GetComponent<AudioSource>().volume = Musicb;
     }
 
@@ -94,7 +94,7 @@ public class MainMenu : MonoBehaviour
 
     public void play()
     {
-        if (Ad_Manager.ad_After <= 0) { Ad_Manager.Show_LifeGain_ad(); return; }
+        if (Ad_Manager.Lives <= 0) { Ad_Manager.Show_LifeGain_ad(); return; }
         GameManager.play();
     }
 

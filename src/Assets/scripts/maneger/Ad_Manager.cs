@@ -55,7 +55,7 @@ public class Ad_Manager : MonoBehaviour
         }
     }
 
-    public static void HandleAdResult2(ShowResult result)
+    public static void HandleLifeGainAdResult(ShowResult result)
     {
 
         if (result == ShowResult.Finished)
@@ -71,7 +71,7 @@ public class Ad_Manager : MonoBehaviour
         {
 
             ShowOptions options = new ShowOptions();
-            options.resultCallback = HandleAdResult2;
+            options.resultCallback = HandleLifeGainAdResult;
             Advertisement.Show("rewardedVideo", options);
         }
     }
@@ -80,7 +80,7 @@ public class Ad_Manager : MonoBehaviour
     private static int lvl;
     private static Transform LevelFather;
     private static int sibilingIndex;
-    public static void HandleAdResult3(ShowResult result)
+    public static void HandleUnlockLvlAdResult(ShowResult result)
     {
         if (result == ShowResult.Finished)
         {
@@ -99,7 +99,7 @@ public class Ad_Manager : MonoBehaviour
         sibilingIndex = si;
         LevelFather = t;
         ShowOptions options = new ShowOptions();
-        options.resultCallback = HandleAdResult3;
+        options.resultCallback = HandleUnlockLvlAdResult;
         Advertisement.Show("rewardedVideo", options);
 
     }

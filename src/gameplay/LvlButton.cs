@@ -81,7 +81,7 @@ public class LvlButton : MonoBehaviour
         }
         else if(lvl.locks == LockState.ad_open)
         {
-            Ad_Manager.Show_UnlockLvl_Ad(lvl.scene, transform.parent.transform, transform.GetSiblingIndex());
+            Ad_Manager.Show_UnlockLvl_Ad(lvl.scene, transform.parent, transform.GetSiblingIndex());
         }
     }
 }

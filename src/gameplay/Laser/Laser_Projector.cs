@@ -96,8 +96,8 @@ public class Laser_Projector : MonoBehaviour
             box = transform.GetChild(0).GetChild(i).GetChild(1).GetComponent<BoxCollider2D>();
             RaycastHit2D ray = Physics2D.Raycast(transform.position, transform.GetChild(0).GetChild(i).up * -1, 20);
             sr.size = new Vector2(sr.size.x, (ray.point - new Vector2(transform.position.x, transform.position.y)).magnitude * multi);
-            child.transform.localPosition = new Vector3(child.transform.localPosition.x, (ray.point - new Vector2(transform.position.x, transform.position.y)).magnitude / -2, child.transform.localPosition.z);
-            spark.transform.localPosition = new Vector3(spark.transform.localPosition.x, (ray.point - new Vector2(transform.position.x, transform.position.y)).magnitude / -1, spark.transform.localPosition.z);
+            child.localPosition = new Vector3(child.localPosition.x, (ray.point - new Vector2(transform.position.x, transform.position.y)).magnitude / -2, child.localPosition.z);
+            spark.localPosition = new Vector3(spark.localPosition.x, (ray.point - new Vector2(transform.position.x, transform.position.y)).magnitude / -1, spark.localPosition.z);
             box.size = new Vector2(box.size.x, (ray.point - new Vector2(transform.position.x, transform.position.y)).magnitude * (multi - 0.2f));
         }
     }

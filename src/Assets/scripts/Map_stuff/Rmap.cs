@@ -26,7 +26,7 @@ public class Rmap : MonoBehaviour {
     }
     void Update ()
     {
-        transform.GetChild(0).GetComponent<Transform>().localScale = new Vector3(size,size,1);
-        transform.GetChild(1).GetComponent<Transform>().localScale = new Vector3(size - diff, size - diff, 1);
+        transform.GetChild(0).localScale = new Vector3(size,size,1);
+        transform.GetChild(1).localScale = new Vector3(size - diff, size - diff, 1);
     }
 }

@@ -169,10 +169,10 @@ public class MainMenu : MonoBehaviour
         }
         
         Modes_List.transform.GetChild(2).GetComponent<RectTransform>().localPosition = new Vector3( Modes_List.transform.GetChild(2).GetComponent<RectTransform>().localPosition.x,
-                    (-1) * (481 + Mathf.CeilToInt((float)modes[n].levels[0].Count /4) * (135)), 0);
+                    (-1) * (481 + Mathf.CeilToInt((float)modes[n].levels[0].Count /4) * levelsize), 0);
 
         Modes_List.transform.GetChild(3).GetComponent<RectTransform>().localPosition = new Vector3(Modes_List.transform.GetChild(3).GetComponent<RectTransform>().localPosition.x,
-          (-1) * (581 + Mathf.CeilToInt((float)(modes[n].levels[1].Count + modes[n].levels[0].Count) ) / 4f * levelsize), 0);
+          (-1) * (581 + Mathf.CeilToInt(modes[n].levels[1].Count + modes[n].levels[0].Count) / 4f * levelsize), 0);
 
     }
     public void show_Diffculty(int i)

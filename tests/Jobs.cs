@@ -11,7 +11,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/jobs.md, through the scenes example/ builds, then the rules the jobs rest on.
+// One test a job of the game, through the scenes example/ builds, then the rules the jobs rest on.
 public class Jobs
 {
     // The statics of the scripts and of the engine stand-in as the program starts.
@@ -61,7 +61,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job01_SplashLoadsTheMenuOnceItsTimeHasPassed()
+    public void SplashLoadsTheMenuOnceItsTimeHasPassed()
     {
         Engine.Run(1.9f);
         Assert.Equal(0, Scene);
@@ -70,7 +70,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job02_BootOpensFirstLevelsThenProgressComesBack()
+    public void BootOpensFirstLevelsThenProgressComesBack()
     {
         string file = Path.GetTempFileName();
         File.Delete(file);
@@ -102,7 +102,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job03_MainMenuShowsLevelLivesVersionAndSwitchesPanels()
+    public void MainMenuShowsLevelLivesVersionAndSwitchesPanels()
     {
         Engine.Run(3);
         Assert.Equal("0 0 1", Digits("Menu/Home/Level/"));
@@ -126,7 +126,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job04And19_VolumesAndOneSoundManagerPlayingClips()
+    public void VolumesAndOneSoundManagerPlayingClips()
     {
         Engine.Run(3);
         Game.Tap("Menu", "Switch_Music", "0.3");
@@ -145,7 +145,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job05_PlayLoadsTheCurrentLevelOrOffersTheLifeVideo()
+    public void PlayLoadsTheCurrentLevelOrOffersTheLifeVideo()
     {
         Engine.Run(3);
         Ad_Manager.Lives = 0;
@@ -159,7 +159,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job06_LevelListShowsEachLevelsState()
+    public void LevelListShowsEachLevelsState()
     {
         Engine.Run(3);
         Level(0, 3).SaveLvl(LvlButton.LockState.Done);
@@ -182,7 +182,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job07_LevelButtonsLoadOpenLevelsAndUnlockByVideo()
+    public void LevelButtonsLoadOpenLevelsAndUnlockByVideo()
     {
         Engine.Run(3);
         Game.Tap("Menu", "ShowList", "1");
@@ -212,7 +212,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job08_StoreBuysWhatTheStarsCoverAndSelectsOwnedSkins()
+    public void StoreBuysWhatTheStarsCoverAndSelectsOwnedSkins()
     {
         Engine.Run(3);
         GameManager.AddStars(10);
@@ -237,7 +237,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job09_LevelFadesInAndShowsItsNameNumberAndLives()
+    public void LevelFadesInAndShowsItsNameNumberAndLives()
     {
         Engine.Run(3);
         GameManager.play(23);
@@ -255,7 +255,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job10_BallTakesTheSkinAndRollsWithTheTilt()
+    public void BallTakesTheSkinAndRollsWithTheTilt()
     {
         Engine.Run(3);
         GameManager.Selected = 2;
@@ -271,7 +271,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job11_BallsInTheirRingsWinTheLevel()
+    public void BallsInTheirRingsWinTheLevel()
     {
         Play(2);
         Roll(1, 0, 2);
@@ -289,7 +289,7 @@ public class Jobs
     [Theory]
     [InlineData(0, 1, "seaBall")]
     [InlineData(-1, 0, "yellowBall")]
-    public void Job12_SpikeOrLaserKillsABallAndALife(float x, float y, string killed)
+    public void SpikeOrLaserKillsABallAndALife(float x, float y, string killed)
     {
         Play(2);
         Roll(x, y, 1.5f);
@@ -304,7 +304,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job12_OutOfLivesCountsDownToTwelve()
+    public void OutOfLivesCountsDownToTwelve()
     {
         Play(2);
         Ad_Manager.Lives = 0;
@@ -323,7 +323,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job13_TriggerActiveSpikeRisesAfterABallOfAnotherColourLeaves()
+    public void TriggerActiveSpikeRisesAfterABallOfAnotherColourLeaves()
     {
         Play(2);
         GameObject spike = Game.Find("Spikes/Group2/Spike");
@@ -344,7 +344,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job14_LaserColoursTogglesAndStretchesItsBeam()
+    public void LaserColoursTogglesAndStretchesItsBeam()
     {
         Play(2);
         Color red = GameManager.toColor(colors.red);
@@ -370,7 +370,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job15_MapPiecesColourTheirParts()
+    public void MapPiecesColourTheirParts()
     {
         Play(2);
         Assert.False(Get<Animator>("Spikes").GetBool("Reverse"));
@@ -388,7 +388,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job16_MapBuilderRebuildsTheGridAndDrawsItsGizmos()
+    public void MapBuilderRebuildsTheGridAndDrawsItsGizmos()
     {
         Play(2);
         MapBuilder map = Get<MapBuilder>("Map");
@@ -409,7 +409,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job17_InLevelMenuPausesRestartsAndLeaves()
+    public void InLevelMenuPausesRestartsAndLeaves()
     {
         Play(2);
         Game.Tap("Canvas", "pause", "true");
@@ -432,7 +432,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job17_LifeVideoSwapsTheButtonOnceLivesAreBack()
+    public void LifeVideoSwapsTheButtonOnceLivesAreBack()
     {
         Play(2);
         Ad_Manager.Lives = 1;
@@ -448,7 +448,7 @@ public class Jobs
     [InlineData(ShowResult.Finished, 60)]
     [InlineData(ShowResult.Skipped, 30)]
     [InlineData(ShowResult.Failed, 30)]
-    public void Job18_RewardedVideoGivesStarsOnlyWhenFinished(ShowResult result, int stars)
+    public void RewardedVideoGivesStarsOnlyWhenFinished(ShowResult result, int stars)
     {
         Play(2);
         Roll(1, 0, 2);
@@ -463,7 +463,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job20_ScreenFitSizesTheGridsToTheScreen()
+    public void ScreenFitSizesTheGridsToTheScreen()
     {
         Engine.Run(3);
         Game.Tap("Menu", "ShowList", "2");

@@ -74,7 +74,7 @@ public class LevelManager : MonoBehaviour
         else if (Ad_Manager.Lives > 0)
             EndUI.transform.GetChild(2).gameObject.SetActive(true);
 
-        if(SceneManager.GetActiveScene().buildIndex == 51 && b)
+        if(SceneManager.GetActiveScene().buildIndex == Mode.lastScene - 1 && b)
         {
             EndUI.transform.GetChild(3).gameObject.SetActive(false);
             EndUI.transform.GetChild(2).gameObject.SetActive(true);

@@ -11,8 +11,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of the game, through the scenes example/ builds, then the rules the jobs rest on.
-public class Jobs
+// One test for each thing the game does, through the scenes example/ builds, then the rules these rest on.
+public class GameTests
 {
     // The statics of the scripts and of the engine stand-in as the program starts.
     static readonly List<(FieldInfo field, object value)> initial = new[] { typeof(GameManager).Assembly, typeof(GameObject).Assembly }
@@ -20,7 +20,7 @@ public class Jobs
         .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
         .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToList();
 
-    public Jobs()
+    public GameTests()
     {
         Start(null);
     }
@@ -475,7 +475,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Rules_LevelsMapToScenesAndBack()
+    public void LevelsMapToScenesAndBack()
     {
         Engine.Run(3);
         for (int scene = 2; scene < 52; scene++)
@@ -489,7 +489,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Rules_LevelStateNeverGoesDown()
+    public void LevelStateNeverGoesDown()
     {
         Engine.Run(3);
         Level(0, 2).SaveLvl(LvlButton.LockState.Done);
@@ -506,7 +506,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Rules_StarsOnlyForAFirstFinishByDifficultyAndTheLastLevelWraps()
+    public void StarsOnlyForAFirstFinishByDifficultyAndTheLastLevelWraps()
     {
         Play(51);
         Roll(1, 0, 2);
@@ -521,7 +521,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Rules_BallsPassRingsAndSpikesOfTheirOwnColour()
+    public void BallsPassRingsAndSpikesOfTheirOwnColour()
     {
         Play(2);
         Get<ExitRing>("seaRing").c = colors.yellow;
